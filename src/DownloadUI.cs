@@ -32,7 +32,7 @@ public class DownloadUI : MonoBehaviour {
 
     public wishDownload wish_Download;
 
-    public CheckApp wish_CheckApp;
+    public BtnState wish_CheckApp;
 
     private string wish_Temporarypath;
 
@@ -116,7 +116,7 @@ public class DownloadUI : MonoBehaviour {
     private void DownLoad()
     {
         wish_AppPackageName = wish_HomePage.wish_Screen[wish_i].GetComponent<PackageName>().package;
-        if (!wish_CheckApp.returnApp(wish_AppPackageName))
+        if (!wish_CheckApp.State(wish_AppPackageName))
         {
             wish_Download.DownloadStart(wish_HomePage.wish_Screen[wish_i].GetComponent<PackageName>().DownLoadUrl, wish_HomePage.wish_Screen[wish_i].GetComponent<PackageName>().package, wish_Temporarypath, wish_Installpath, wish_Temporarysuffix, wish_Filesuffix);
             wish_JDFileSize = wish_HomePage.wish_Screen[wish_i].GetComponent<PackageName>().DX;

@@ -555,7 +555,7 @@ public class StoreLoad : MonoBehaviour {
 		if (str == string.Empty || str == null) {
 			return string.Empty;
 		}		
-		return str.Substring (str.IndexOf ('{'), str.LastIndexOf ('}'));
+		return str.Substring (str.IndexOf ('{'), str.LastIndexOf ('}') - str.IndexOf ('{') + 1);
 	}
 	
 	public bool judge(string JsonName, string Json){		

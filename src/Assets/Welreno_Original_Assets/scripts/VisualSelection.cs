@@ -70,7 +70,7 @@ public class VisualSelection : MonoBehaviour
 		private  bool wish_Menu;//表示菜单是否开启
 		private  int wish_Desktop;//表示现在的桌面有几个记录
 
-		public Download wish_Download; //下载文件程序
+		public wishDownload wish_Download; //下载文件程序
 		private  string wish_Temporarypath;//下载到文件的路径
 		private string wish_Installpath;//安装文件的路径
 
@@ -102,6 +102,7 @@ public class VisualSelection : MonoBehaviour
 				wish_Installpath = Application.persistentDataPath + "/WelrenoApks/Install";
 				Screen.sleepTimeout = (-1);
 				Init ();//初始化
+				InvokeRepeating ("JDUpdate", 0, 0.5f);//下载进度
 		}
 
 		void FixedUpdate ()
@@ -544,7 +545,7 @@ public class VisualSelection : MonoBehaviour
 		}
 
 		//进行安装apk
-		private void InstallApk (string Name)
+		public void InstallApk (string Name)
 		{
 				AndroidJavaClass androidJavaClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 				AndroidJavaObject currentActivity = androidJavaClass.GetStatic<AndroidJavaObject> ("currentActivity");

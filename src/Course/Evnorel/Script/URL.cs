@@ -18,4 +18,14 @@ public class URL
 
      public string WISH_VRIFGAMEAPPS = "http://203.0.113.10/WelrenoHelper/android/vrIfGameApps";
     #endregion
+
+    // 设置WELRENO_SERVER（如 http://127.0.0.1:8080）时，接口和资源都指向该服务器
+    public URL()
+    {
+        string server = System.Environment.GetEnvironmentVariable("WELRENO_SERVER");
+        if (string.IsNullOrEmpty(server))
+            return;
+        foreach (System.Reflection.FieldInfo field in GetType().GetFields())
+            field.SetValue(this, ((string)field.GetValue(this)).Replace("http://203.0.113.10:81", server).Replace("http://203.0.113.10", server));
+    }
 }
