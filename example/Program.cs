@@ -37,8 +37,15 @@ public static class Program
         new Thread(() => { string line; while ((line = Console.ReadLine()) != null) input.Add(line); input.CompleteAdding(); }) { IsBackground = true }.Start();
         while (!input.IsCompleted)
         {
-            if (input.TryTake(out string line) && !Host.Run(line))
-                break;
+            try
+            {
+                if (input.TryTake(out string line) && !Host.Run(line))
+                    break;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+            }
             Host.Wait(0.01f);
         }
         if (store != null)
