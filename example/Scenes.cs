@@ -167,7 +167,7 @@ public static class Scenes
         bk.wish_Desktop = menu[2];
         menu[2].GetComponent<BoxCollider>().enabled = false;
         Node("hideItem", item, 0, -1.5f, 0, "hideItem", "hideItem", true, 2, 1);
-        Node("showItem", screen, 0, -4.5f, 0, "showItem", "showItem", true, 2, 1);
+        Node("showItem", screen, 6, -4.5f, 0, "showItem", "showItem", true, 2, 1);
         ItemMove im = vs.wish_ItemMove = camera.AddComponent<ItemMove>();
         im.wish_Screen = screen;
         im.wish_Item = item;

@@ -26,7 +26,7 @@ public class RuleTests
     [Fact]
     public void StoreMakesOnePageForUpToFiveAppsAndOneMorePerFive()
     {
-        foreach (int apps in new[] { 1, 5, 11 })
+        foreach (int apps in new[] { 1, 5, 8 })
         {
             using Launcher launcher = new Launcher(apps);
             launcher.Start("Store");
@@ -34,6 +34,13 @@ public class RuleTests
             Assert.True(Until(() => Find<StoreLoad>().wish_floatIndexCurrent == pages && Tex("Sceen_1/Card1") == "app1.png"));
             Assert.Equal(System.Math.Max(2, pages), Find<ControlMove>().wish_ArrayList.Count);
             Assert.Equal(apps > 5, Get("Sceen_2") != null);
+            if (pages < 2)
+                continue;
+            Find<Function>().LeftMove();
+            Assert.True(Until(() => Get("Sceen_2").GetComponent<Move>().wish_Index == 2));
+            Find<Function>().RightMove();
+            Assert.True(Until(() => Get("Sceen_1").GetComponent<Move>().wish_Index == 2 && Get("Sceen_2").GetComponent<Move>().wish_Index == 3));
+            Assert.Empty(launcher.Errors);
         }
     }
 

@@ -144,6 +144,10 @@ public class ControlMove : MonoBehaviour
         {
             wish_DesktopEndIndext = wish_ArrayList.Count;
         }
+        if (wish_StoreEndIndext > wish_ArrayList.Count)
+        {
+            wish_StoreEndIndext = wish_ArrayList.Count;
+        }
 
         if (LR == 0)
         {
