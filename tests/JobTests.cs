@@ -151,7 +151,7 @@ public class JobTests
             Vector3 home = card.transform.position;
             Look("Sceen_1/Card" + i);
             Assert.True(Until(() => Tex("Sceen_1/Card" + i + "/QD") == shown[i - 1] && Find<VisualSelection>().wish_StartVisualF));
-            Assert.Equal("app" + i + "-shot.png", Tex("Sceen_1/Card" + i + "/Screenshort"));
+            Assert.True(Until(() => Tex("Sceen_1/Card" + i + "/Screenshort") == "app" + i + "-shot.png"));
             Look("Sceen_1/Card" + i + "/Back");
             Assert.True(Until(() => Near(card.transform.position.z, home.z) && Find<VisualSelection>().wish_StartVisualZ));
         }
