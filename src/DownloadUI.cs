@@ -77,9 +77,11 @@ public class DownloadUI : MonoBehaviour {
 
     private void GetNetState()
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        jo.Call("CheckNetWork");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            jo.Call("CheckNetWork");
+        }
     }
 
     private void ChackNet()
@@ -115,6 +117,13 @@ public class DownloadUI : MonoBehaviour {
 
     private void DownLoad()
     {
+        CancelInvoke("DownLoad");
+        CancelInvoke("progress");//只留一个进度计时
+        if (wish_HomePage.wish_Screen[wish_i].GetComponent<PackageName>().DownLoadUrl == null)
+        {//下载地址还没有返回，2秒后再下载
+            Invoke("DownLoad", 2);
+            return;
+        }
         wish_AppPackageName = wish_HomePage.wish_Screen[wish_i].GetComponent<PackageName>().package;
         if (!wish_CheckApp.State(wish_AppPackageName))
         {
@@ -151,6 +160,11 @@ public class DownloadUI : MonoBehaviour {
             {
                 float FileLength;
                 string FLength;
+                wish_JDFileSize = wish_HomePage.wish_Screen[wish_i].GetComponent<PackageName>().DX;//文件大小可能晚于下载返回
+                if (wish_JDFileSize == 0)
+                {
+                    return;
+                }
                 FileInfo FLenthFile = new FileInfo(wish_JDFile);
                 FLength = FLenthFile.Length.ToString("f2");
                 FileLength = float.Parse(FLength);
@@ -192,7 +206,7 @@ public class DownloadUI : MonoBehaviour {
 
     public void HomePageShow()
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < 6 && i < wish_JsonDataItem.Count; i++)
         {
             wish_HomePage.wish_Screen[i].GetComponent<PackageName>().package = wish_JsonDataItem[i]["package_name"].ToString();
             foreach (Transform Transitem in wish_HomePage.wish_Screen[i].transform)
@@ -268,6 +282,7 @@ public class DownloadUI : MonoBehaviour {
         }
         else
         {
+            gameObj.GetComponent<UITexture>().mainTexture = wish_MR;
             Debug.LogError(wish_www.error);
             yield return null;
         }

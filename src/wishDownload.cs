@@ -22,6 +22,17 @@ public class wishDownload:MonoBehaviour
 
     public GameObject wish_RefreshBtn;
 
+    private DownThread wish_DownThread;
+
+    void Update()
+    {//子线程收到数据后，在主线程隐藏刷新按钮
+        if (wish_DownThread != null && wish_DownThread.Receiving)
+        {
+            wish_DownThread.Receiving = false;
+            wish_RefreshBtn.SetActive(false);
+        }
+    }
+
     public  void DownloadStart(string URL,string FileName,string Temporarypath,string Installpath, string Temporarysuffix,string Filesuffix)
     {
         ServicePointManager.DefaultConnectionLimit = 512;
@@ -59,13 +70,15 @@ public class wishDownload:MonoBehaviour
     private void DownFile(string fileName, string url)
     {//下载操作
         DownThread downThread = new DownThread(wish_RefreshBtn, fileName + wish_Temporarysuffix, wish_Temporarypath + '/' + fileName + wish_Temporarysuffix, url, wish_Filesuffix, wish_Temporarysuffix, wish_Temporarypath, wish_Installpath);
+        wish_DownThread = downThread;
         wish_Thread = new Thread(new ThreadStart(downThread.Down));
         wish_Thread.Start();
     }
 
     public void stop()//强行关闭线程
     {
-        wish_Thread.Abort();
+        if (wish_Thread != null)
+            wish_Thread.Abort();
     }
 
     private class DownThread//需要子线程操作的类
@@ -80,6 +93,7 @@ public class wishDownload:MonoBehaviour
         private string Installpath;
         private long indxt;
         private GameObject RefreshBtn;
+        public volatile bool Receiving;//已收到数据
         public DownThread(GameObject RefreshBtn,string fileName,string name, string url, string Filesuffix, string Temporarysuffix, string Temporarypath, string Installpath)//需要初始化的参数
         {
             this.fileName = fileName;
@@ -98,6 +112,7 @@ public class wishDownload:MonoBehaviour
             DownloadByte = 0;
             long SPosition = 0;
             FileStream saveFileStream;
+            Stream stream = null;
             if (File.Exists(name))
             {
                 saveFileStream = File.OpenWrite(name);
@@ -120,7 +135,7 @@ public class wishDownload:MonoBehaviour
                     HttpWebRequest.AddRange((int)SPosition);  //添加块
                 }
                 Debug.Log(HttpWebRequest.GetResponse().ContentType);
-                Stream stream = HttpWebRequest.GetResponse().GetResponseStream();//此方式获取的文件为真实文档大小
+                stream = HttpWebRequest.GetResponse().GetResponseStream();//此方式获取的文件为真实文档大小
                 byte[] nbytes = new byte[2048];
                 int nReadSize = 0;
                 nReadSize = stream.Read(nbytes, 0, 2048);
@@ -128,7 +143,7 @@ public class wishDownload:MonoBehaviour
                 {
                     saveFileStream.Write(nbytes, 0, nReadSize);
                     nReadSize = stream.Read(nbytes, 0, 2048);//继续获取
-                    RefreshBtn.SetActive(false);
+                    Receiving = true;
                 }
 #region 文件移动
                 string InstallFileName = name.Substring(0, name.LastIndexOf("."));
@@ -155,10 +170,18 @@ public class wishDownload:MonoBehaviour
                         throw;
                     }
                 }
+                else
+                {
+                    saveFileStream.Close();
+                    stream.Close();
+                }
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 saveFileStream.Close();
+                if (stream != null)
+                    stream.Close();
+                Debug.LogError(e.ToString());
             }
         }
     }

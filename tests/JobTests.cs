@@ -1,6 +1,7 @@
 // One test a job of the launcher (../shared/JOBS.md), each starting at its scene as the example builds it.
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 using static Launcher;
@@ -26,6 +27,9 @@ public class JobTests
             launcher.Start("Logo");
             Assert.True(Until(() => Application.loadedLevelName == "Homepage"));
             Assert.Equal("StoC", File.ReadAllText(CourseFile));
+            launcher.Start("Logo");
+            Assert.True(Until(() => Get("Screen/Homepage") != null, 1));
+            File.WriteAllText(CourseFile, "");
             launcher.Start("Logo");
             Assert.True(Until(() => Get("Screen/Homepage") != null, 1));
             File.Delete(CourseFile);
@@ -57,13 +61,22 @@ public class JobTests
     public void HomepageShowsSixFeaturedAppsAndTheDefaultForABadLogo()
     {
         using Launcher launcher = new Launcher();
-        launcher.Edit(c => c["packages"]["com.test.app3"].AsObject().Remove("logo"));
+        launcher.Edit(c =>
+        {
+            c["packages"]["com.test.app3"].AsObject().Remove("logo");
+            c["fail"] = new JsonObject { ["WelrenoHelper/android/vrAppLogo.php?packageName=com.test.app5"] = true };
+        });
         launcher.Start("Homepage");
-        Assert.True(Until(() => Tex("App6") == "app6.png" && Tex("App3") == "default"));
+        Assert.True(Until(() => Tex("App6") == "app6.png" && Tex("App3") == "default" && Tex("App5") == "default"));
         for (int i = 1; i <= 6; i++)
             Assert.Equal("com.test.app" + i, Get("App" + i).GetComponent<PackageName>().package);
         Assert.Equal("app1.png", Tex("App1"));
         Assert.Equal("Application", Get("App1").tag);
+        launcher.Edit(c => c["home"].AsArray().RemoveAt(5));
+        launcher.Start("Homepage");
+        Assert.True(Until(() => Tex("App4") == "app4.png" && Tex("App5") == "default"));
+        Assert.Null(Get("App6").GetComponent<PackageName>().package);
+        Assert.DoesNotContain(launcher.Errors, e => e.Contains("Exception"));
     }
 
     [Fact]
@@ -76,6 +89,8 @@ public class JobTests
         Assert.True(Get("Item/Desktop").collider.enabled);
         Assert.True(Find<BtnState>().State("com.test.app1"));
         Assert.False(Find<BtnState>().State("com.test.app3"));
+        Engine.SendMessage("DesktopJson", "");
+        Assert.True(Until(() => PlayerPrefs.GetInt("Desktop") == 0));
     }
 
     [Fact]
@@ -94,8 +109,10 @@ public class JobTests
     public void DesktopShowsInstalledAppsAndScrolls()
     {
         using Launcher launcher = new Launcher(11, "com.test.app1", "com.test.app2", "com.test.app3", "com.test.app4");
+        launcher.Edit(c => c["fail"] = new JsonObject { ["WelrenoHelper/android/vrAppLogo.php?packageName=com.test.app3"] = true });
         launcher.Start("Desktop");
         Assert.True(Until(() => Centre() != null && Centre().renderer.material.mainTexture.name == "app1.png" && Get("Camera/Ban") == null));
+        Assert.True(Until(() => Engine.Objects.Any(go => go.GetComponent<PackageName>()?.package == "com.test.app3" && go.renderer.material.mainTexture.name == "default")));
         Assert.Equal("Application", Centre().tag);
         Assert.Equal(4, Engine.Objects.Count(go => go.GetComponent<PackageName>()?.package?.StartsWith("com.test.app") == true));
         Look("App", "right");
@@ -116,9 +133,12 @@ public class JobTests
             c["packages"]["com.test.app2"]["name"] = "A name that is much too long";
             c["packages"]["com.test.app2"]["desc"] = new string('d', 40) + new string('e', 40);
             c["packages"]["com.test.app4"].AsObject().Remove("logo");
+            c["essence"].AsArray().RemoveAt(2);
+            c["essence"].AsArray().RemoveAt(1);
         });
         launcher.Start("Store");
         Assert.True(Until(() => Text("Sceen_2/Card4/Name") == "App 9"));
+        Assert.Equal("none", Tex("Sceen_2/Card0"));
         Assert.Equal("e1-shot.png", Tex("Sceen_1/Card0"));
         Assert.Equal("app1.png", Tex("Sceen_1/Card1"));
         Assert.Equal("A name that is muc ...", Text("Sceen_1/Card2/Name"));
@@ -161,6 +181,11 @@ public class JobTests
     public void DownloadThenInstallThenOpenFromAStoreCard()
     {
         using Launcher launcher = new Launcher();
+        launcher.Edit(c =>
+        {
+            c["delay"]["WelrenoHelper/android/vrAppDetail.php?packageName=com.test.app3"] = 3;
+            c["delay"]["media/apks/files/com.test.app3.apk"] = 1.5;
+        });
         launcher.Start("Store");
         Assert.True(Until(() => Tex("Sceen_1/Card3") == "app3.png" && Get("Camera/Ban") == null));
         Look("Sceen_1/Card3");
@@ -174,6 +199,7 @@ public class JobTests
         Assert.Contains("com.test.app3", File.ReadAllLines(Engine.InstalledFile));
         Assert.True(Until(() => PlayerPrefs.GetString("DesktopApp").Contains("com.test.app3")));
         Assert.True(Until(() => Engine.Opened.Contains("com.test.app3")));
+        Assert.DoesNotContain(launcher.Errors, e => e.Contains("Exception"));
     }
 
     [Fact]
@@ -202,6 +228,10 @@ public class JobTests
         launcher.Start("Homepage");
         Assert.True(Until(() => !Find<VisualSelection>().wish_HandShank && Get("App1").tag == "Application"));
         Host.Wait(1.6f);
+        OpenDiveSensor.StartPerspectiveReduction = false;
+        Host.Key(KeyCode.JoystickButton2);
+        Host.Wait(2.5f);
+        Assert.False(OpenDiveSensor.StartPerspectiveReduction);
         Host.Key(KeyCode.D);
         Assert.NotNull(Get("App1/SIDE"));
         Host.Key(KeyCode.JoystickButton1);
@@ -219,12 +249,19 @@ public class JobTests
     public void DownloadScreenFetchesTheHomeAppsNotInstalledAndInstallsOnClick()
     {
         using Launcher launcher = new Launcher(11, "com.test.app2");
+        launcher.Edit(c =>
+        {
+            c["delay"]["WelrenoHelper/android/vrAppDetail.php?packageName=com.test.app1"] = 3;
+            c["delay"]["media/apks/files/com.test.app1.apk"] = 1.5;
+            c["delay"]["WelrenoHelper/android/vrAppUrl.php?packageName=com.test.app3"] = 5;
+        });
         launcher.Start("Download");
         Assert.True(Until(() => Text("App6/Progress") == "点击安装", 20));
         Assert.Equal("App 1", Text("App1/Name"));
         Assert.Equal("app1.png", Tex("App1"));
         Assert.Equal("", Text("App2/Progress"));
         Assert.Equal(5, Directory.GetFiles(launcher.Apks("Install")).Length);
+        Assert.DoesNotContain(launcher.Errors, e => e.Contains("Exception"));
         Assert.True(Host.Click("App1"));
         Assert.True(Until(() => File.ReadAllLines(Engine.InstalledFile).Contains("com.test.app1")));
     }

@@ -140,7 +140,7 @@ public class StoreLoad : MonoBehaviour {
 			}
 		}
 		else {
-			wish_vrAppsJson = www.error;
+			wish_vrEssenceAppsJson = www.error;
 			Debug.Log (www.error + "Json出错！網絡異常！！");
 			www.Dispose ();
 			yield return 0;
@@ -552,14 +552,17 @@ public class StoreLoad : MonoBehaviour {
 	}
 	
 	public string CutOut(string str){		
-		if (str == string.Empty || str == null) {
+		if (str == string.Empty || str == null || str.IndexOf ('{') < 0) {
 			return string.Empty;
 		}		
 		return str.Substring (str.IndexOf ('{'), str.LastIndexOf ('}') - str.IndexOf ('{') + 1);
 	}
 	
 	public bool judge(string JsonName, string Json){		
-		Json = Json.Substring (Json.IndexOf ('\"'), Json.IndexOf ('\"', Json.IndexOf ('\"') + 1));		
+		if (Json.IndexOf ('\"', Json.IndexOf ('\"') + 1) < 0) {
+			return false;
+		}
+		Json = Json.Substring (Json.IndexOf ('\"'), Json.IndexOf ('\"', Json.IndexOf ('\"') + 1) - Json.IndexOf ('\"') + 1);		
 		if (Json.Equals (JsonName) == true) {
 			return true;
 		}		
@@ -655,7 +658,11 @@ public class StoreLoad : MonoBehaviour {
 				foreach (Transform t in (wish_ControlMove.wish_ArrayList [wish_JCLoad] as GameObject).GetComponent<Move>().wish_GradientObj[i].transform) {
 					
 					if (t.name == "QD") {						
-						if (i == 0) {
+						if (i == 0 && wish_JCLoad >= wish_vrEssenceAppsJsonDataItem.Count) {
+							t.GetComponent<PackageName>().package = wish_JCLoad + " 无此应用 ";
+							(wish_ControlMove.wish_ArrayList [wish_JCLoad] as GameObject).GetComponent<Move>().wish_GradientObj [i].GetComponent<LoadAnimation>().enabled = false;
+							(wish_ControlMove.wish_ArrayList [wish_JCLoad] as GameObject).GetComponent<Move>().wish_GradientObj [i].renderer.material.mainTexture = wish_MR2;
+						} else if (i == 0) {
 							t.GetComponent<PackageName> ().package = wish_vrEssenceAppsJsonDataItem [wish_JCLoad] ["package_name"].ToString ();							
 							StartCoroutine (LoadTexture (wish_vrEssenceAppsJsonDataItem [wish_JCLoad] ["pic"].ToString (), (wish_ControlMove.wish_ArrayList [wish_JCLoad] as GameObject).GetComponent<Move>().wish_GradientObj [i]));
 							

@@ -540,6 +540,11 @@ public class HandShank : MonoBehaviour {
 			wish_yanchi = true;
 		}
 
+		if (Input.GetKeyDown(KeyCode.J)||Input.GetKeyDown(KeyCode.U)||Input.GetKeyDown(KeyCode.I))
+		{
+			wish_zhengchang = true;		// 键盘按下即可确认
+		}
+
 		if (Input.GetKeyDown(KeyCode.J)||Input.GetKeyUp(KeyCode.JoystickButton0))
 		{
 			wish_yanchi = false;
@@ -627,7 +632,7 @@ public class HandShank : MonoBehaviour {
 
 		else if (Input.GetKeyDown(KeyCode.U) || Input.GetKeyUp(KeyCode.JoystickButton2))
 		{
-			if(bHandHold2)
+			if(bHandHold2 || bHandHold)
 			{
 				bHandHold2  = false;
 				wish_Time2 = 0;

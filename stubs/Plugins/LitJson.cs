@@ -14,7 +14,8 @@ namespace LitJson
     {
         public static JsonData ToObject(string json)
         {
-            try { return new JsonData(JsonNode.Parse(json ?? "")); }
+            if (string.IsNullOrEmpty(json)) return null;   // StoreLoad parses the empty text its CutOut gives for an answer without JSON
+            try { return new JsonData(JsonNode.Parse(json)); }
             catch (System.Text.Json.JsonException e) { throw new JsonException("Invalid JSON: " + e.Message, e); }
         }
     }

@@ -57,6 +57,7 @@ public class StoreServer : IDisposable
             JsonNode catalogue = JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "catalogue.json")));
             JsonNode delay = catalogue["delay"]?[path + Uri.UnescapeDataString(request.Url.Query)];
             if (delay != null) await Task.Delay(TimeSpan.FromSeconds(delay.GetValue<double>()));
+            if (catalogue["fail"]?[path + Uri.UnescapeDataString(request.Url.Query)] != null) throw new IOException("the catalogue fails " + path);
             status = path.StartsWith("media/") ? await SendFile(request, response, path.Substring(6))
                 : Answer(catalogue, path, request.QueryString["packageName"], response);
         }

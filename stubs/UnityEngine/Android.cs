@@ -6,7 +6,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         internal AndroidJavaObject() { }
 
@@ -46,6 +46,8 @@ namespace UnityEngine
                     break;
             }
         }
+
+        public void Dispose() { }
 
         static List<string> Installed() => File.Exists(Engine.InstalledFile)
             ? File.ReadAllLines(Engine.InstalledFile).Select(l => l.Trim()).Where(l => l.Length > 0).ToList()

@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static int frame;
         internal static string pendingLevel;
+        internal static System.Threading.Thread mainThread;   // the thread of Reset and the frames: scene objects are only touched there
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<Timer> timers = new List<Timer>();
@@ -32,6 +33,7 @@ namespace UnityEngine
 
         public static void Reset(string dataPath)
         {
+            mainThread = System.Threading.Thread.CurrentThread;
             scene.Clear(); resources.Clear(); scenes.Clear(); routines.Clear(); timers.Clear();
             lock (messages) messages.Clear();
             Input.Clear();

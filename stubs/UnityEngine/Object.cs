@@ -46,7 +46,12 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public void SetActive(bool value) { active = value; }
+        public void SetActive(bool value)
+        {
+            if (Engine.mainThread != null && Engine.mainThread != System.Threading.Thread.CurrentThread)
+                throw new System.InvalidOperationException("SetActive can only be called from the main thread.");
+            active = value;
+        }
 
         public Renderer renderer => GetComponent<Renderer>();
         public Collider collider => GetComponent<Collider>();

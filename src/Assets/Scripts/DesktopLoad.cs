@@ -257,6 +257,8 @@ public class DesktopLoad : MonoBehaviour
         }
         else
         {
+            gameObj.GetComponent<LoadAnimation>().enabled = false;
+            gameObj.renderer.material.mainTexture = wish_MR;
             Debug.LogError((wish_www.error));
 
             yield return null;
@@ -318,6 +320,10 @@ public class DesktopLoad : MonoBehaviour
     /// <returns></returns>
     public bool judge(string JsonName, string Json)
     {
+        if (Json.IndexOf('"', Json.IndexOf('"') + 1) < 0)
+        {//少于两个引号，没有KEY
+            return false;
+        }
         Json = Json.Substring(Json.IndexOf('"'), Json.IndexOf('"', (Json.IndexOf('"') + 1)) - Json.IndexOf('"') + 1);
 
         if (Json.Equals(JsonName))

@@ -46,7 +46,7 @@ public class HomePageLoad : MonoBehaviour
     /// </summary>
     public void HomePageShow()
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < 6 && i < wish_JsonDataItem.Count; i++)
         {
             wish_HomePage.wish_Screen[i].GetComponent<PackageName>().package = wish_JsonDataItem[i]["package_name"].ToString();
 
@@ -132,6 +132,8 @@ public class HomePageLoad : MonoBehaviour
         }
         else
         {
+            gameObj.GetComponent<LoadAnimation>().enabled = false;
+            gameObj.renderer.material.mainTexture = wish_MR;
             Debug.LogError((wish_www.error));
 
             yield return null;

@@ -43,6 +43,10 @@ public class LocalhostApp_Home : MonoBehaviour
     // 判断拉取下来Json是否属于本应用界面的
     public bool judge(string JsonName, string Json)
     {
+        if (Json.IndexOf('"', Json.IndexOf('"') + 1) < 0)
+        {//少于两个引号，没有KEY
+            return false;
+        }
         Json = Json.Substring(Json.IndexOf('"'), Json.IndexOf('"', (Json.IndexOf('"') + 1)) - Json.IndexOf('"') + 1);
 
         if (Json.Equals(JsonName))

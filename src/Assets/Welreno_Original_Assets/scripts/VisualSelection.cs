@@ -238,6 +238,7 @@ public class VisualSelection : MonoBehaviour
 								wish_RefreshTime = 0;
 								wish_AppTheSecondaryInterfaceTime = 0;
 								wish_FilpTime = 0;
+								wish_RefreshAppInterfaceTime = 0;
 								wish_SceneTime += Time.deltaTime;
 								if (wish_SceneTime > wish_SceneTimeDelay) {
 										VisualSelectionIconchange (2, 0.07f);
@@ -341,6 +342,7 @@ public class VisualSelection : MonoBehaviour
 								wish_AppTheSecondaryInterfaceTime = 0;
 								wish_SceneTime = 0;
 								wish_RefreshTime = 0;
+								wish_RefreshAppInterfaceTime = 0;
 								wish_PageTime += Time.deltaTime;
 								ShowStart (wish_VisualSelectionApp, 0);
 								if (Application.loadedLevelName.Equals ("Store")) {
@@ -379,6 +381,7 @@ public class VisualSelection : MonoBehaviour
 								/*注视跳转页面的图片*/
 								wish_FilpTime = 0;
 								wish_AppTheSecondaryInterfaceTime = 0;
+								wish_RefreshAppInterfaceTime = 0;
 								wish_PackageTime += Time.deltaTime;
 								if (wish_PackageTime > wish_PackageTimeDelay) {
 										VisualSelectionIconchange (2, 0.075f);
@@ -408,6 +411,8 @@ public class VisualSelection : MonoBehaviour
 												wish_Function.Refresh (hit.collider.gameObject);
 												VisualSelectionIconchange (1, 0);
 										}
+								} else {
+										VisualSelectionIconchange (1, 0);
 								}
 						} else if (hit.collider.tag.Equals ("StoreApp")) {
 								//浮动菜单控制按键
@@ -418,6 +423,7 @@ public class VisualSelection : MonoBehaviour
 								wish_PageTime = 0;
 								wish_PackageTime = 0;
 								wish_RefreshTime = 0;
+								wish_RefreshAppInterfaceTime = 0;
 								wish_FilpTime += Time.deltaTime;
 								ShowStart (wish_VisualSelectionApp, 0);
 								if (wish_VisualSelectionApp != hit.collider.gameObject) {
@@ -446,6 +452,7 @@ public class VisualSelection : MonoBehaviour
 								wish_showItemTime += Time.deltaTime;
 								if (wish_showItemTime > wish_showItemTimeDelay && wish_showItemTime > wish_showItemTimeLimit) {
 										wish_Function.showItem ();
+										wish_showItemTime = 0;
 								}
 						} else if (hit.collider.tag.Equals ("hideItem")) {
 								wish_IsSHBK = wish_ItemBK.hide ();
@@ -457,6 +464,7 @@ public class VisualSelection : MonoBehaviour
 								wish_hideItemTime += Time.deltaTime;
 								if (wish_hideItemTime > wish_hideItemTimeDelay && wish_hideItemTime > wish_hideItemTimeLimit) {
 										wish_Function.hideItem ();
+										wish_hideItemTime = 0;
 								}
 						} else {
 								wish_IsSHBK = wish_ItemBK.hide ();
@@ -468,6 +476,7 @@ public class VisualSelection : MonoBehaviour
 								wish_PackageTime = 0;
 								wish_FilpTime = 0;
 								wish_RefreshTime = 0;
+								wish_RefreshAppInterfaceTime = 0;
 								
 						}
 				} else {
@@ -480,6 +489,7 @@ public class VisualSelection : MonoBehaviour
 						wish_PackageTime = 0;
 						wish_FilpTime = 0;
 						wish_RefreshTime = 0;
+						wish_RefreshAppInterfaceTime = 0;
 						
 				}
 	
@@ -562,6 +572,7 @@ public class VisualSelection : MonoBehaviour
 								if (((GameObject)wish_DownLoadArrayList [i]).GetComponent<PackageName> ().package.Equals (wish_PackageName)) {
 										StateBtns ((GameObject)wish_DownLoadArrayList [i]);
 										wish_DownLoadArrayList.RemoveAt (i);
+										i--;
 								}
 						}
 				}
@@ -600,6 +611,10 @@ public class VisualSelection : MonoBehaviour
 				if (wish_JDIsStart) {
 						try {
 								if (System.IO.File.Exists (wish_JDFile)) {
+										wish_JDFileSize = wish_JDBtn.GetComponent<PackageName> ().DX;//文件大小可能晚于下载返回
+										if (wish_JDFileSize == 0) {
+												return;
+										}
 										System.IO.FileInfo t = new System.IO.FileInfo (wish_JDFile);
 										float sigtime;
 										string TempTime;

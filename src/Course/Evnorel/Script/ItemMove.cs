@@ -83,6 +83,7 @@ public class ItemMove : MonoBehaviour {
             wish_ScreenBan.renderer.material.SetColor("_Color", Color.Lerp(wish_ScreenBan.renderer.material.color, new Color(wish_ColorR, wish_ColorG, wish_ColorB, 0.22f), 1000));
             wish_IsMove = true;
             wish_IsBackMove = false;
+            wish_MoveTime = 0;
         }
         else
         {
@@ -90,6 +91,7 @@ public class ItemMove : MonoBehaviour {
             wish_IsMove = false;
             wish_ScreenBan.renderer.material.SetColor("_Color", Color.Lerp(wish_ScreenBan.renderer.material.color, new Color(wish_ColorR, wish_ColorG, wish_ColorB, 0.7f), 1000));
             wish_IsBackMove = true;
+            wish_MoveTime = 0;
         }
     }
 }

@@ -18,9 +18,10 @@ public class Logo : MonoBehaviour {
 			try
 			{
                 wish_list = LoadFile("/mnt/sdcard/welreno/files", "CourseFirstStart.txt");
-				if(wish_list==null){
+				if(wish_list==null||wish_list.Count==0){
 					test="0.5";
 				}
+				else
 	            wish_IO = wish_list[0].ToString();
 				test="1";
 			}
@@ -77,8 +78,9 @@ public class Logo : MonoBehaviour {
         {
             sr = File.OpenText(path + "//" + name);
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
+            Debug.Log(e.ToString());
             return null;
         }
         string line;
