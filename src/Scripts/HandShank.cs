@@ -2,32 +2,32 @@ using UnityEngine;
 
 public class HandShank : MonoBehaviour {
 
-	public GameObject wish_VisualSelection;				// 泥媼蝮访
-	public GameObject wish_VisualInitalIcon;			// 蝏帷崝
-	public GameObject wish_VisualPickOnIcon;			// 蝏帷崝杅曆痋
-	public GameObject wish_Item;						// 鍾啹統<]勍邂>
-	public GameObject wish_Function;					// 痋隙
-	public bool wish_HandShankState = false;			// ⺝瑱異腓	true net false
-	bool wish_Menu = false;								// 異腓嫮茛詢峈腓	
-	bool wish_IsMove = false;							// ﹝ヶ	
-	int wish_nowItemIndex;								// 호曆鍾啹坶隙
-	int wish_nowScreenIndex;							// 煦勍坶隙
-	bool wish_IsBtnOk = false;							// 峈弇痋綴隙	
-	float wish_Time = 0;								// 勤奀扢离
-	public float wish_BtnTime = 0.2f;					// 扢啪厒竭扢离
-	public ControlMove wish_ControlMove;				// 諉諳腔統<]懂諳勍隳じ>
-	public GameObject wish_Homepage;					// 法詢珨
+	public GameObject wish_VisualSelection;				// 注视选择程序所在的物体
+	public GameObject wish_VisualInitalIcon;			// 注视时的初始图标
+	public GameObject wish_VisualPickOnIcon;			// 注视时的进度图标
+	public GameObject wish_Item;						// 浮动菜单（ItemBK）
+	public GameObject wish_Function;					// 功能程序所在的物体
+	public bool wish_HandShankState = false;			// 手柄是否连接	true 连接 false 未连接
+	bool wish_Menu = false;								// 浮动菜单是否打开
+	bool wish_IsMove = false;							// 启动1.5秒后才响应手柄
+	int wish_nowItemIndex;								// 浮动菜单中选中的下标
+	int wish_nowScreenIndex;							// 选中的下标（首页的选中框，桌面和商店的页）
+	bool wish_IsBtnOk = false;							// 按键是否可以响应
+	float wish_Time = 0;								// 按键间隔计时
+	public float wish_BtnTime = 0.2f;					// 按键间隔时间
+	public ControlMove wish_ControlMove;				// 桌面和商店的滑动控制
+	public GameObject wish_Homepage;					// 首页（HomePageHandShank）
 
-	int wish_nowminScreenIndex;							// 煦勍苤劓腔煦勍坶隙
-	GameObject wish_MainScreen;							// 苤劓煦勍
-	bool wish_MinScreen = false;						// 峈弇煦勍炵苀苤劓
-	bool wish_disable = false;							// 煦勍葆峈弇痋白崝
-	int wish_BtnIndex = 0;								// 苤劓煦勍痋白崝
-	public bool wish_yanchi = false;					// 峈弇陔宒
-	float wish_Timeyanchi = 0;							// 陔宒扢离
-	float wish_Timequeding = 0;							// 怀⻌扢离
-	float wish_Timequedingerji = 2;						// 怀⻌雄怀⻌扢离
-	bool wish_zhengchang = false;						// 峈弇陔宒怀⻌
+	int wish_nowminScreenIndex;							// 商店当前页中选中的应用下标
+	GameObject wish_MainScreen;							// 商店居中的一页
+	bool wish_MinScreen = false;						// 是否在页内选择应用
+	bool wish_disable = false;							// 应用已翻牌，选择背面的按钮
+	int wish_BtnIndex = 0;								// 翻牌后选中的按钮下标
+	public bool wish_yanchi = false;					// 确认键是否按住
+	float wish_Timeyanchi = 0;							// 确认键按住的时间
+	float wish_Timequeding = 0;							// 按住多久才能确认
+	float wish_Timequedingerji = 2;						// 二级确认的时间
+	bool wish_zhengchang = false;						// 可以确认
 	bool wish_teshu = false;							// 特
 
 	void Start ()
@@ -781,7 +781,7 @@ public class HandShank : MonoBehaviour {
 		}
 	}
 
-	void DetectionHandShank()  // 潰脤甜隙
+	void DetectionHandShank()  // 检测手柄是否连接
 	{
 	try{
 
@@ -836,7 +836,7 @@ public class HandShank : MonoBehaviour {
 		wish_IsMove = true;
 	}
 
-	public void MainScreen(GameObject GameObj)  //  綴隙
+	public void MainScreen(GameObject GameObj)  // 商店居中的一页
 	{
 		wish_MainScreen = GameObj;
 		Debug.Log (wish_MainScreen.name);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class HomePage : MonoBehaviour {
 
-	public GameObject[] wish_Screen;			// 煦勍斐膘
+	public GameObject[] wish_Screen;			// 首页的6个应用
 
 
 	void Start () 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class HomePageHandShank : MonoBehaviour
 {
-	public GameObject[] wish_side;		// 俇唑义♂腔綾
+	public GameObject[] wish_side;		// 手柄的8个选中框
 
 	void Start () 
 	{
