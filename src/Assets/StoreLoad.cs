@@ -44,7 +44,7 @@ public class StoreLoad : MonoBehaviour {
 		if (wish_floatIndex / 5 - (int)wish_floatIndex / 5 != 0f) {
 			wish_floatIndex = (int)(wish_floatIndex / 5) + 1;
 		} else {
-			wish_floatIndex = (float)wish_floatIndex / 5;
+			wish_floatIndex = wish_floatIndex / 5;
 		}
 		
 		wish_floatIndexCurrent += wish_floatIndex;		
@@ -89,12 +89,12 @@ public class StoreLoad : MonoBehaviour {
 				JsonData JsonDataItem = jd ["vrAppUrl"];				
 				wish_AppsJsonDataItem = JsonDataItem;
 				
-				wish_length = (float)wish_AppsJsonDataItem.Count;
+				wish_length = wish_AppsJsonDataItem.Count;
 				
 				if (wish_length / 5 - (int)wish_length / 5 != 0f) {
 					wish_length = (int)(wish_length / 5) + 1;
 				} else {
-					wish_length = (float)wish_length / 5;
+					wish_length = wish_length / 5;
 				}
 
 				if (wish_AppsJsonDataItem.Count / 6 + 1 >= 2) {

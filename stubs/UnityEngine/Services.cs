@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Time, Application, Screen, PlayerPrefs, Resources, Input, Debug, WWW and yield instructions.
+// Stands in for the Unity engine: Time, Application, Screen, SleepTimeout, PlayerPrefs, Resources, Input, Debug, WWW and yield instructions.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +28,11 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout { get; set; } = -2;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
     }
 
     // Kept in persistentDataPath/PlayerPrefs.json, written on every Set.

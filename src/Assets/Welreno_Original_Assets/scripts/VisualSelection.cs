@@ -100,7 +100,7 @@ public class VisualSelection : MonoBehaviour
 				wish_DownLoadArrayList = new ArrayList ();
 				wish_Temporarypath = Application.persistentDataPath + "/WelrenoApks/Temporary";
 				wish_Installpath = Application.persistentDataPath + "/WelrenoApks/Install";
-				Screen.sleepTimeout = (-1);
+				Screen.sleepTimeout = SleepTimeout.NeverSleep;
 				Init ();//初始化
 				InvokeRepeating ("JDUpdate", 0, 0.5f);//下载进度
 		}

@@ -41,7 +41,7 @@ public class Logo : MonoBehaviour {
 			{
 				wish_IsSP = true;
 				AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject currentActivity =(AndroidJavaObject)UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 				currentActivity.Call("CreateTextFile","CourseFirstStart.txt", "StoC");
 			}
         }else
