@@ -158,23 +158,17 @@ public class DownloadUI : MonoBehaviour {
         {
             if (File.Exists(wish_JDFile))
             {
-                float FileLength;
-                string FLength;
                 wish_JDFileSize = wish_HomePage.wish_Screen[wish_i].GetComponent<PackageName>().DX;//文件大小可能晚于下载返回
                 if (wish_JDFileSize == 0)
                 {
                     return;
                 }
-                FileInfo FLenthFile = new FileInfo(wish_JDFile);
-                FLength = FLenthFile.Length.ToString("f2");
-                FileLength = float.Parse(FLength);
+                FileInfo TemporaryFile = new FileInfo(wish_JDFile);
+                float FileLength = float.Parse(TemporaryFile.Length.ToString("f2"));
 
-                string i1 = (FileLength / 1024 / 1024 / wish_JDFileSize * 100).ToString("f0");
-                int i2 = int.Parse(i1);
+                string schedule = (FileLength / 1024 / 1024 / wish_JDFileSize * 100).ToString("f2");
 
-                string i3 = (FileLength / 1024 / 1024 / wish_JDFileSize * 100).ToString("f2");
-
-                wish_progress.GetComponent<UILabel>().text = i3 + "%";
+                wish_progress.GetComponent<UILabel>().text = schedule + "%";
             }
             else
             {
@@ -238,8 +232,7 @@ public class DownloadUI : MonoBehaviour {
             JsonData jd = JsonMapper.ToObject(wish_vrHomeAppsJson);
             if (judge('\"' + "vrHomeApps" + '\"', wish_vrHomeAppsJson))
             {
-                JsonData JsonDataItem = jd["vrHomeApps"];
-                wish_JsonDataItem = JsonDataItem;
+                wish_JsonDataItem = jd["vrHomeApps"];
                 HomePageShow();
             }
             else

@@ -69,9 +69,8 @@ public class wishDownload:MonoBehaviour
 
     private void DownFile(string fileName, string url)
     {//下载操作
-        DownThread downThread = new DownThread(wish_RefreshBtn, fileName + wish_Temporarysuffix, wish_Temporarypath + '/' + fileName + wish_Temporarysuffix, url, wish_Filesuffix, wish_Temporarysuffix, wish_Temporarypath, wish_Installpath);
-        wish_DownThread = downThread;
-        wish_Thread = new Thread(new ThreadStart(downThread.Down));
+        wish_DownThread = new DownThread(wish_RefreshBtn, fileName + wish_Temporarysuffix, wish_Temporarypath + '/' + fileName + wish_Temporarysuffix, url, wish_Filesuffix, wish_Temporarysuffix, wish_Temporarypath, wish_Installpath);
+        wish_Thread = new Thread(new ThreadStart(wish_DownThread.Down));
         wish_Thread.Start();
     }
 
@@ -137,8 +136,7 @@ public class wishDownload:MonoBehaviour
                 Debug.Log(HttpWebRequest.GetResponse().ContentType);
                 stream = HttpWebRequest.GetResponse().GetResponseStream();//此方式获取的文件为真实文档大小
                 byte[] nbytes = new byte[2048];
-                int nReadSize = 0;
-                nReadSize = stream.Read(nbytes, 0, 2048);
+                int nReadSize = stream.Read(nbytes, 0, 2048);
                 while (nReadSize > 0)
                 {
                     saveFileStream.Write(nbytes, 0, nReadSize);

@@ -86,8 +86,7 @@ public class StoreLoad : MonoBehaviour {
 			JsonData jd = JsonMapper.ToObject(wish_vrAppsJson);
 			
 			if (judge ("\"vrAppUrl\"", wish_vrAppsJson) == true) {
-				JsonData JsonDataItem = jd ["vrAppUrl"];				
-				wish_AppsJsonDataItem = JsonDataItem;
+				wish_AppsJsonDataItem = jd ["vrAppUrl"];
 				
 				wish_length = wish_AppsJsonDataItem.Count;
 				

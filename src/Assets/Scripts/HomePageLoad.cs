@@ -73,14 +73,7 @@ public class HomePageLoad : MonoBehaviour
 
             if (judge('"' + "vrHomeApps" + '"', wish_vrHomeAppsJson))
             {
-                JsonData JsonDataItem = jd["vrHomeApps"];
-                wish_JsonDataItem = JsonDataItem;
-
-                int i = 0;
-                while (i < JsonDataItem.Count)
-                {
-                    i++;
-                }
+                wish_JsonDataItem = jd["vrHomeApps"];
 
                 HomePageShow();
             }

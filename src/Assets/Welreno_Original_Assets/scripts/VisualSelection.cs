@@ -615,18 +615,10 @@ public class VisualSelection : MonoBehaviour
 										if (wish_JDFileSize == 0) {
 												return;
 										}
-										System.IO.FileInfo t = new System.IO.FileInfo (wish_JDFile);
-										float sigtime;
-										string TempTime;
-										TempTime = t.Length.ToString ("f2");
-										sigtime = float.Parse (TempTime);
-										string schedule;
-										schedule = (sigtime / 1024 / 1024 / wish_JDFileSize * 100).ToString ("f0");
-										int conversion;
-										conversion = int.Parse (schedule);
-										string schedule2;
-										schedule2 = (sigtime / 1024 / 1024 / wish_JDFileSize * 100).ToString ("f2");
-										wish_JDTextMesh.GetComponent<TextMesh> ().text = schedule2 + "%";
+										System.IO.FileInfo TemporaryFile = new System.IO.FileInfo (wish_JDFile);
+										float FileLength = float.Parse (TemporaryFile.Length.ToString ("f2"));
+										string schedule = (FileLength / 1024 / 1024 / wish_JDFileSize * 100).ToString ("f2");
+										wish_JDTextMesh.GetComponent<TextMesh> ().text = schedule + "%";
 								} else {
 										wish_JDBtn.GetComponent<statebtn> ().State (2);//安装按钮
 										wish_JDTextMesh.SetActive (false);//进度条隐藏
