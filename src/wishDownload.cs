@@ -90,7 +90,7 @@ public class wishDownload:MonoBehaviour
         private string Temporarysuffix;
         private string Temporarypath;
         private string Installpath;
-        private long indxt;
+        private long StartLength;
         private GameObject RefreshBtn;
         public volatile bool Receiving;//已收到数据
         public DownThread(GameObject RefreshBtn,string fileName,string name, string url, string Filesuffix, string Temporarysuffix, string Temporarypath, string Installpath)//需要初始化的参数
@@ -116,7 +116,7 @@ public class wishDownload:MonoBehaviour
             {
                 saveFileStream = File.OpenWrite(name);
                 SPosition = saveFileStream.Length;//无副本q进度
-                indxt = saveFileStream.Length;//进度
+                StartLength = saveFileStream.Length;//进度
                 saveFileStream.Seek(SPosition, SeekOrigin.Current);//文件块的首部
 
             }
@@ -124,7 +124,7 @@ public class wishDownload:MonoBehaviour
             {
                 saveFileStream = new FileStream(name, FileMode.Create);
                 SPosition = 0;
-                indxt = 0;
+                StartLength = 0;
             }
             try
             {
@@ -148,8 +148,8 @@ public class wishDownload:MonoBehaviour
                 InstallFileName = InstallFileName + Filesuffix;
                 InstallFileName = InstallFileName.Replace(Temporarypath, Installpath);
 #endregion
-                Debug.Log(saveFileStream.Length + " " + HttpWebRequest.GetResponse().ContentLength + " " + indxt);
-                if (File.Exists(name)&&saveFileStream.Length == (HttpWebRequest.GetResponse().ContentLength + indxt))
+                Debug.Log(saveFileStream.Length + " " + HttpWebRequest.GetResponse().ContentLength + " " + StartLength);
+                if (File.Exists(name)&&saveFileStream.Length == (HttpWebRequest.GetResponse().ContentLength + StartLength))
                 {
                     Debug.Log(name);
                     Debug.Log(InstallFileName);

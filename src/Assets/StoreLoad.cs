@@ -250,19 +250,19 @@ public class StoreLoad : MonoBehaviour {
 		
 		if (string.IsNullOrEmpty(www.error)) {
 			
-			string wish_vrapplogoJson = www.text;
-			wish_vrapplogoJson = CutOut(wish_vrapplogoJson);			
-			JsonData jd = JsonMapper.ToObject(wish_vrapplogoJson);
+			string wish_vrScreenshortJson = www.text;
+			wish_vrScreenshortJson = CutOut(wish_vrScreenshortJson);			
+			JsonData jd = JsonMapper.ToObject(wish_vrScreenshortJson);
 			
-			if (judge ("\"vrScreenshort\"", wish_vrapplogoJson) == true) {
+			if (judge ("\"vrScreenshort\"", wish_vrScreenshortJson) == true) {
 				JsonData JsonDataItem = jd ["vrScreenshort"];
-				wish_vrapplogoJson = JsonDataItem[0] ["pic"].ToString();
+				wish_vrScreenshortJson = JsonDataItem[0] ["pic"].ToString();
 				
 				foreach(Transform t in Gobj.transform)
 				{
 					if(t.name.Equals("Screenshort") == true)						
 					{	
-						StartCoroutine (LoadScreenshort (wish_vrapplogoJson, t.gameObject));	
+						StartCoroutine (LoadScreenshort (wish_vrScreenshortJson, t.gameObject));	
 					}
 					
 				}			
@@ -283,7 +283,7 @@ public class StoreLoad : MonoBehaviour {
 					}
 				}
 				
-				Debug.Log ("Json出错！图片途径解析有误! Json 内容为：" + wish_vrapplogoJson + "\nURL为：" + wish_url.WISH_VRAPPLOGO + packageName);
+				Debug.Log ("Json出错！图片途径解析有误! Json 内容为：" + wish_vrScreenshortJson + "\nURL为：" + wish_url.WISH_VRAPPLOGO + packageName);
 				www.Dispose ();
 				
 			}
@@ -385,21 +385,21 @@ public class StoreLoad : MonoBehaviour {
 		
 		if (string.IsNullOrEmpty(www.error)) {
 			
-			string wish_vrapplogoJson = www.text;
-			wish_vrapplogoJson = CutOut(wish_vrapplogoJson);			
-			JsonData jd = JsonMapper.ToObject(wish_vrapplogoJson);
+			string wish_vrScreenshortJson = www.text;
+			wish_vrScreenshortJson = CutOut(wish_vrScreenshortJson);			
+			JsonData jd = JsonMapper.ToObject(wish_vrScreenshortJson);
 			
-			if (judge ("\"vrScreenshort\"", wish_vrapplogoJson) == true && Gobj.GetComponent<StoreLoadTextAndTexture>().wish_IsTexture == false) {
+			if (judge ("\"vrScreenshort\"", wish_vrScreenshortJson) == true && Gobj.GetComponent<StoreLoadTextAndTexture>().wish_IsTexture == false) {
 				JsonData JsonDataItem = jd ["vrScreenshort"];
 
-				wish_vrapplogoJson = JsonDataItem[0] ["pic"].ToString();
+				wish_vrScreenshortJson = JsonDataItem[0] ["pic"].ToString();
 				
 				foreach(Transform t in Gobj.transform)
 				{
 					if(t.name.Equals("Screenshort") == true)						
 					{						
 						t.GetComponent<LoadAnimation>().enabled = true;
-						StartCoroutine (AgainLoadScreenshort (wish_vrapplogoJson, t.gameObject));	
+						StartCoroutine (AgainLoadScreenshort (wish_vrScreenshortJson, t.gameObject));	
 					}						
 				}			
 				
@@ -415,7 +415,7 @@ public class StoreLoad : MonoBehaviour {
 					}
 				}
 				
-				Debug.Log ("Json出错！图片途径解析有误! Json 内容为：" + wish_vrapplogoJson + "\nURL为：" + wish_url.WISH_VRAPPLOGO + packageName);
+				Debug.Log ("Json出错！图片途径解析有误! Json 内容为：" + wish_vrScreenshortJson + "\nURL为：" + wish_url.WISH_VRAPPLOGO + packageName);
 				www.Dispose ();				
 			}
 		} else {
@@ -619,31 +619,31 @@ public class StoreLoad : MonoBehaviour {
 	}
 
 	public void AgainLoadText(GameObject GameObj){
-		string str;		
+		string packageName;		
 		foreach (Transform t in GameObj.transform) {
 			if (t.name.Equals ("QD") == true) {
-				str = t.gameObject.GetComponent<PackageName>().package;
-				StartCoroutine (AgainvrAppDetail (str, GameObj));
+				packageName = t.gameObject.GetComponent<PackageName>().package;
+				StartCoroutine (AgainvrAppDetail (packageName, GameObj));
 			}			
 		}
 	}
 
 	public void AgainLoadTexture(GameObject GameObj){
-		string str;		
+		string packageName;		
 		foreach (Transform t in GameObj.transform) {
 			if (t.name.Equals ("QD") == true) {
-				str = t.gameObject.GetComponent<PackageName>().package;
-				StartCoroutine (AgainvrScreenshort (str, GameObj));
+				packageName = t.gameObject.GetComponent<PackageName>().package;
+				StartCoroutine (AgainvrScreenshort (packageName, GameObj));
 			}			
 		}		
 	}
 
 	public void Refresh(GameObject GameObj){
 		GameObj.gameObject.GetComponent<StoreLoadTextAndTexture> ().wish_IsLogo = 0;
-		string str = GameObj.gameObject.GetComponent<StoreLoadTextAndTexture>().wish_TextureURL;
+		string url = GameObj.gameObject.GetComponent<StoreLoadTextAndTexture>().wish_TextureURL;
 
-		Debug.Log (str);
-		StartCoroutine (RefreshLoadTexture (str, GameObj));
+		Debug.Log (url);
+		StartCoroutine (RefreshLoadTexture (url, GameObj));
 	}
 
 	private int wish_JCLoad = 0;

@@ -63,7 +63,7 @@ public class DesktopLoad : MonoBehaviour
     /// </summary>
     public int wish_length;
 
-    private string str;
+    private string wish_vrHomeAppsJson;
 
     private string AndroidJson;
 
@@ -189,13 +189,13 @@ public class DesktopLoad : MonoBehaviour
 
         if (string.IsNullOrEmpty(wish_www.error))
         {
-            str = wish_www.text;
+            wish_vrHomeAppsJson = wish_www.text;
 
-            str = CutOut(str);
+            wish_vrHomeAppsJson = CutOut(wish_vrHomeAppsJson);
 
-            JsonData jd = JsonMapper.ToObject(str);
+            JsonData jd = JsonMapper.ToObject(wish_vrHomeAppsJson);
 
-            if (judge('"' + "vrHomeApps" + '"', str))
+            if (judge('"' + "vrHomeApps" + '"', wish_vrHomeAppsJson))
             {
                 wish_JsonDataItem = jd["vrHomeApps"];
 
@@ -214,7 +214,7 @@ public class DesktopLoad : MonoBehaviour
         }
         else
         {
-            str = (wish_www.error);
+            wish_vrHomeAppsJson = (wish_www.error);
             Debug.LogError(wish_www.error + "Json出错！網絡異常！！");
             yield return null;
         }

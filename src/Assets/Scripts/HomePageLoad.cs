@@ -237,10 +237,10 @@ public class HomePageLoad : MonoBehaviour
 
     public void Refresh(GameObject GameObj)
     {
-        string State = GameObj.gameObject.GetComponent<PackageName>().TextureURL;
+        string url = GameObj.gameObject.GetComponent<PackageName>().TextureURL;
 
-        Debug.Log(State);
+        Debug.Log(url);
 
-        StartCoroutine(RefreshLoadTexture(State, GameObj));
+        StartCoroutine(RefreshLoadTexture(url, GameObj));
     }
 }

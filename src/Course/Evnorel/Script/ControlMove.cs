@@ -40,7 +40,7 @@ public class ControlMove : MonoBehaviour
     private Quaternion wish_Quaternion;
     private GameObject wish_FlipGbj;
     private float wish_FilpSpeed;
-    private float wish_FileTime;
+    private float wish_FlipTime;
     // 桌面起始下标
     private int wish_DesktopStratIndext;
     private bool wish_IsDesktopStratIndext;
@@ -81,7 +81,7 @@ public class ControlMove : MonoBehaviour
     {
         if (wish_IsFlip)
         {
-            wish_FileTime += Time.deltaTime;
+            wish_FlipTime += Time.deltaTime;
             wish_FlipGbj.transform.position = new Vector3(Mathf.Lerp(wish_FlipGbj.transform.position.x, wish_FlipResults.transform.position.x, wish_FilpSpeed),
                 Mathf.Lerp(wish_FlipGbj.transform.position.y, wish_FlipResults.transform.position.y, wish_FilpSpeed),
                 Mathf.Lerp(wish_FlipGbj.transform.position.z, wish_FlipResults.transform.position.z, wish_FilpSpeed));
@@ -91,7 +91,7 @@ public class ControlMove : MonoBehaviour
 
             wish_VisualSelection.wish_StartVisualZ = false;
             wish_VisualSelection.wish_StartVisualF = false;
-            if (wish_FileTime > wish_FilpTimeLimit)
+            if (wish_FlipTime > wish_FilpTimeLimit)
             {
                 wish_FlipGbj.transform.position = new Vector3(Mathf.Lerp(wish_FlipGbj.transform.position.x, wish_FlipResults.transform.position.x, 100),
                 Mathf.Lerp(wish_FlipGbj.transform.position.y, wish_FlipResults.transform.position.y, 100),
@@ -100,7 +100,7 @@ public class ControlMove : MonoBehaviour
                 wish_FlipGbj.transform.rotation = Quaternion.Lerp(wish_FlipGbj.transform.rotation, wish_FlipResults.transform.rotation, 100);
 
                 wish_IsFlip = false;
-                wish_FileTime = 0;
+                wish_FlipTime = 0;
 
                 wish_VisualSelection.wish_StartVisualZ = false;
                 wish_VisualSelection.wish_StartVisualF = true;
@@ -111,7 +111,7 @@ public class ControlMove : MonoBehaviour
             wish_VisualSelection.wish_StartVisualZ = false;
             wish_VisualSelection.wish_StartVisualF = true;
 
-            wish_FileTime += Time.deltaTime;
+            wish_FlipTime += Time.deltaTime;
             wish_FlipGbj.transform.position = new Vector3(Mathf.Lerp(wish_FlipGbj.transform.position.x, wish_StoreAppPoint.x, wish_FilpSpeed),
                 Mathf.Lerp(wish_FlipGbj.transform.position.y, wish_StoreAppPoint.y, wish_FilpSpeed),
                 Mathf.Lerp(wish_FlipGbj.transform.position.z, wish_StoreAppPoint.z, wish_FilpSpeed));
@@ -119,7 +119,7 @@ public class ControlMove : MonoBehaviour
             wish_FlipGbj.transform.rotation = Quaternion.Lerp(wish_FlipGbj.transform.rotation, wish_Quaternion, wish_FilpSpeed);
             wish_FlipGbj.transform.localScale = wish_InitScale;
 
-            if (wish_FileTime > wish_FilpTimeLimit)
+            if (wish_FlipTime > wish_FilpTimeLimit)
             {
                 wish_FlipGbj.transform.position = new Vector3(Mathf.Lerp(wish_FlipGbj.transform.position.x, wish_StoreAppPoint.x, 100),
                 Mathf.Lerp(wish_FlipGbj.transform.position.y, wish_StoreAppPoint.y, 100),
@@ -128,7 +128,7 @@ public class ControlMove : MonoBehaviour
                 wish_FlipGbj.transform.rotation = Quaternion.Lerp(wish_FlipGbj.transform.rotation, wish_Quaternion, 100);
                 wish_FlipGbj.transform.localScale = wish_InitScale;
                 wish_IsBack = false;
-                wish_FileTime = 0;
+                wish_FlipTime = 0;
 
                 wish_VisualSelection.wish_StartVisualZ = true;
                 wish_VisualSelection.wish_StartVisualF = false;
