@@ -479,7 +479,7 @@ public class HandShank : MonoBehaviour {
 					}
 					if(Application.loadedLevelName.Equals ("Store"))
 					{
-						if(wish_disable == true && wish_disable == true && wish_BtnIndex == 1)
+						if(wish_disable == true && wish_BtnIndex == 1)
 						{
 							BtnMove (0);
 						}
